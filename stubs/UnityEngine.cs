@@ -68,18 +68,15 @@ namespace UnityEngine
 	public class Transform : Component, IEnumerable
 	{
 		readonly List<Transform> children = new List<Transform>();
-		Transform parent;
 
-		public void SetParent(Transform newParent)
+		public void SetParent(Transform parent)
 		{
-			parent?.children.Remove(this);
-			parent = newParent;
 			parent.children.Add(this);
 		}
 
 		public IEnumerator GetEnumerator()
 		{
-			return children.ToList().GetEnumerator();
+			return children.GetEnumerator();
 		}
 	}
 
