@@ -17,12 +17,12 @@ public class Evledex4Unity
 		}
 	}
 
-	readonly string AdndroidAdPackageName = "com.aug_sdkcall.UnityCallAug";
+	readonly string AndroidAdClassName = "com.aug_sdkcall.UnityCallAug";
 	readonly string UnityPlayerName = "com.unity3d.player.UnityPlayer";
 	readonly string AndroidPayClassName = "com.aug_payfunc.aug_paysdk.PayCalls";
 	private AndroidJavaClass mAndroidAdClass;
 	private AndroidJavaClass mAndroidPayClass;
-	AndroidJavaObject mAdnroidGameObj;
+	AndroidJavaObject mAndroidGameObj;
 	AndroidJavaObject mActivity;
 	AndroidJavaObject mWindow;
 	
@@ -32,7 +32,7 @@ public class Evledex4Unity
 	{
 		if (null == mAndroidAdClass)
 		{
-			mAndroidAdClass = new AndroidJavaClass(AdndroidAdPackageName);
+			mAndroidAdClass = new AndroidJavaClass(AndroidAdClassName);
 		}
 
 		if (null == mAndroidPayClass)
