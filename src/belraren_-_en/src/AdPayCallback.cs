@@ -32,16 +32,16 @@ public class AdPayCallback : MonoBehaviour
 		Debug.Log("+++AdPayCallback handleResult: " + result);
 		if (!string.IsNullOrEmpty(result))
 		{
-			string[] positions = result.Split(',');
-			if (positions[0].Equals("1"))
+			string[] fields = result.Split(',');
+			if (fields[0].Equals("1"))
 			{
-				Debug.Log("+++AdPayCallback payId : " + positions[1]);
-				Debug.Log("+++AdPayCallback payStr : " + positions[2]);
+				Debug.Log("+++AdPayCallback payId : " + fields[1]);
+				Debug.Log("+++AdPayCallback payStr : " + fields[2]);
 				
 				if (callback != null)
 				{
 					Debug.Log("+++ callback is not null");
-					callback(positions[2]);
+					callback(fields[2]);
 					callback = null;
 				}
 			}

@@ -47,10 +47,10 @@ public class AdVedioCallBack : MonoBehaviour
 		Debug.Log("+++AdVedioCallBack handleResult: " + result);
 		if (!string.IsNullOrEmpty(result))
 		{
-			string[] positions = result.Split(',');
-			if (positions[0].Equals("1"))
+			string[] fields = result.Split(',');
+			if (fields[0].Equals("1"))
 			{
-				Debug.Log("+++AdVedioCallBack str : " + positions[0]);
+				Debug.Log("+++AdVedioCallBack str : " + fields[0]);
 				if (callback != null)
 				{
 					callback();
