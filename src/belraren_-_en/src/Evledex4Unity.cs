@@ -27,7 +27,7 @@ public class Evledex4Unity
 	AndroidJavaObject mWindow;
 	
 	bool isShowVideoIcon = false;
-	bool notLogin = false;
+	bool canShareToday = false;
 	void Init()
 	{
 		if (null == mAndroidAdClass)
@@ -112,9 +112,9 @@ public class Evledex4Unity
 	
 	public void ShareFB()
 	{
-		if(notLogin)
+		if(canShareToday)
             {
-                notLogin = false;
+                canShareToday = false;
 		    Debug.Log("+++ ShareFB");
 		    mAndroidAdClass.CallStatic("shareFb", mActivity);
             }
@@ -129,7 +129,7 @@ public class Evledex4Unity
             Debug.Log("+++ current day:" + DateTime.Now.Day);
             if (DateTime.Now.Day != PlayerPrefs.GetInt("last_time", 0))
             {
-               notLogin = true;
+               canShareToday = true;
             }
             PlayerPrefs.SetInt("last_time", DateTime.Now.Day);
        }
