@@ -164,7 +164,7 @@ public class AdVedioCallBack : MonoBehaviour
 	{
 		videoType = VideoType.Book;
 		Debug.Log("+++ int type:" + (int)videoType);
-		if ((int)videoType == 0 && Evledex4Unity.Instance.CheckInVideoIconArea())
+		if (videoType == VideoType.Book && Evledex4Unity.Instance.CheckInVideoIconArea())
 		{
 			Debug.Log("+++ int type:" + (int)videoType);
 		}
