@@ -153,9 +153,9 @@ public class Evledex4Unity
 		}
 	}
 
-	public bool OnBtnClick(GameObject temp)
+	public bool OnBtnClick(GameObject button)
 	{
-		string name = temp.name;
+		string name = button.name;
 		Debug.Log("+ _ + Click " + name);
 
 		switch (name)
@@ -247,8 +247,7 @@ public class Evledex4Unity
    	    {
    		    float x = Input.GetTouch(0).position.x;
    		    float y = Input.GetTouch(0).position.y;
-   		    bool result = mAndroidAdClass.CallStatic<bool>("checkVideoIconClick", x, y);
-   		    return result;
+   		    return mAndroidAdClass.CallStatic<bool>("checkVideoIconClick", x, y);
    	    }
    	    
    	    return false;
@@ -268,10 +267,9 @@ public class Evledex4Unity
         }
    	}
    	
-   	public static bool SetWord(String mText)
+   	public static bool SetWord(String text)
 	{
-		String text = mText;
-		if (mText.Equals("One Time Offer"))
+		if (text.Equals("One Time Offer"))
         {
             return true;
         }
